@@ -1,0 +1,314 @@
+using System;
+using System.Linq;
+using System.Data;
+using System.Data.SqlClient;
+using Microsoft.Practices.EnterpriseLibrary.Data;
+using System.Data.Common;
+using System.Threading;
+using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
+
+namespace Echo.EDatabase
+{
+    /// <summary>
+    /// 企业库操作基类
+    /// </summary> 
+    public abstract class EnterpriseOperater:IDbOperater
+    {
+        private static readonly log4net.ILog _logger = log4net.LogManager.GetLogger(typeof(EnterpriseOperater));
+
+        private string _connectKey = string.Empty;
+        public string ConnectString
+        {
+            get { return _connectKey; }
+            set { _connectKey = value; }
+        }
+
+        private string _configPath = string.Empty;
+        public string ConfigPath
+        {
+            get { return _configPath; }
+            set { _configPath = value; }
+        }
+
+        public EnterpriseOperater()
+        {
+        }
+
+        public EnterpriseOperater(string connectKey)
+        {
+            this._connectKey = connectKey;
+        }
+
+        public EnterpriseOperater(string path, string connectKey)
+        {
+            this._configPath = path;
+            this._connectKey = connectKey;
+        }
+
+        public bool CanAccess()
+        {
+            Database db;
+            try
+            {
+                db = GetDatabase();
+                return true;
+            }
+            catch (Exception ex)
+            {
+                _logger.Error("CanAccess:" + ex.Message);
+                return false;
+            }
+        }
+
+        private static readonly object obj = new object();
+
+        private Database GetDatabase()
+        {
+            if (string.IsNullOrEmpty(_connectKey))
+                return DatabaseFactory.CreateDatabase();
+            else
+                return DatabaseFactory.CreateDatabase(_connectKey);
+        }
+
+        /// <summary>
+        /// 加载表格数据
+        /// </summary>
+        /// <param name="tablename">查询列表</param>
+        /// <param name="wheresub">条件语句</param>
+        /// <param name="ordersub">排序语句</param>
+        /// <returns></returns>
+        public DataTable LoadTable(string tablename, string wheresub, string ordersub)
+        {
+            try
+            {
+                Database enterpriseDb = GetDatabase();
+
+                string sql = string.Format("select * from {0}", tablename);
+                if (!string.IsNullOrEmpty(wheresub))
+                    sql += " where " + wheresub;
+
+                if (!string.IsNullOrEmpty(ordersub))
+                    sql += " order by " + ordersub;
+
+                DbCommand dbCommand = enterpriseDb.GetSqlStringCommand(sql);
+                DataSet objDataSet = enterpriseDb.ExecuteDataSet(dbCommand);
+
+                if (objDataSet != null)
+                    return objDataSet.Tables[0];
+            }
+            catch (Exception ex)
+            {
+                _logger.Error("LoadTable:" + tablename + ex.Message);
+            }
+            
+            return null;
+        }
+
+        /// <summary>
+        /// 执行指定SQL语句
+        /// </summary>
+        /// <param name="sql"></param>
+        /// <returns></returns>
+        public DataTable LoadTable(string sql)
+        {
+            try
+            {
+                Database enterpriseDb = EnterpriseLibraryContainer.Current.GetInstance<Database>(_connectKey);
+                DbCommand dbCommand = enterpriseDb.GetSqlStringCommand(sql);
+                DataSet objDataSet = enterpriseDb.ExecuteDataSet(dbCommand);
+
+                if (objDataSet != null)
+                    return objDataSet.Tables[0];
+            }
+            catch (Exception ex)
+            {
+                _logger.Error("LoadTable:" + sql + ex.Message);
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// 执行指定SQL语句，无返回
+        /// </summary>
+        /// <param name="sql">指定SQL语句</param>
+        public void ExecuteNoQuery(string sql)
+        {
+            try
+            {
+                Database enterpriseDb = GetDatabase();
+                DbCommand dbCommand = enterpriseDb.GetSqlStringCommand(sql);
+                enterpriseDb.ExecuteNonQuery(dbCommand);
+                System.Threading.Thread.Sleep(1);
+            }
+            catch (Exception ex)
+            {
+                _logger.Error("ExecuteNoQuery:" + sql + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// 执行指定SQL语句组，无返回
+        /// </summary>
+        /// <param name="sqls">指定SQL语句组</param>
+        public void ExecuteNoQuerys(string[] sqls)
+        {
+            try
+            {
+                Database enterpriseDb = GetDatabase();
+
+                for (int i = 0; i < sqls.Length; i++)
+                {
+                    try
+                    {
+                        DbCommand dbCommand = enterpriseDb.GetSqlStringCommand(sqls[i]);
+                        enterpriseDb.ExecuteNonQuery(dbCommand);
+                    }
+                    catch(Exception exx)
+                    {
+                        _logger.Error("ExecuteNoQuerys:" + exx.Message);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                _logger.Error("ExecuteNoQuerys:" + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// 执行指定SQL语句，返回结果集中首行首列的值
+        /// </summary>
+        /// <param name="sql"></param>
+        /// <returns></returns>
+        public object ExecuteScalar(string sql)
+        {
+            try
+            {
+                Database enterpriseDb = GetDatabase();
+                DbCommand dbCommand = enterpriseDb.GetSqlStringCommand(sql);
+                return enterpriseDb.ExecuteScalar(dbCommand);
+            }
+            catch (Exception ex)
+            {
+                _logger.Error("ExecuteScalar:" + sql + ex.Message);
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// 执行指定SQL语句
+        /// </summary>
+        /// <param name="sql"></param>
+        /// <returns></returns>
+        public int ExecuteNonQuery(string sql, DbParameter[] parameters)
+        {
+            int retVal = 0;
+
+
+            return retVal;
+        }
+
+        /// <summary>
+        /// 执行指定SQL语句组，无返回
+        /// </summary>
+        /// <param name="sqls"></param>
+        public void ExecuteNonQuery(string[] sqls)
+        {
+            DateTime dt1 = DateTime.Now;
+
+            #region
+            using (SqlConnection conn = new SqlConnection(_connectKey))
+            {
+                conn.Open();
+                SqlDataAdapter da = new SqlDataAdapter();
+                //创建SqlDataAdapter.SelectCommand，用Select返回数据
+                da.SelectCommand = new SqlCommand("select devid,data_time,data_value from CurrentTest", conn);
+                //创建SqlDataAdapter.InsertCommand，用Insert插入数据
+                da.InsertCommand = new SqlCommand("insert into CurrentTest (devid,data_time,data_value)  values (@devid,@data_time,@data_value);", conn);
+                //定义SqlDataAdapter.InsertCommand，的参数
+                da.InsertCommand.Parameters.Add("@devid", SqlDbType.Char, 18, "devid");
+                da.InsertCommand.Parameters.Add("@data_time", SqlDbType.Char, 19, "data_time");
+                da.InsertCommand.Parameters.Add("@data_value", SqlDbType.Int, 8, "data_value");
+                da.InsertCommand.UpdatedRowSource = UpdateRowSource.None;
+                da.UpdateBatchSize = 0;
+                DataSet ds = new DataSet();
+                da.Fill(ds);
+
+                Random rd = new Random(1000);
+                for (int i = 0; i < 100000; i++)
+                {
+                    object[] vals = { "DEVID" + i, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), rd.Next(1, 1000) };
+                    ds.Tables[0].Rows.Add(vals);
+
+                    if (i % 300 == 0)
+                    {
+                        da.Update(ds.Tables[0]);
+                        ds.Tables[0].Clear();
+                    }
+                }
+                //执行批量操作
+                da.Update(ds.Tables[0]);
+                ds.Tables[0].Clear();
+
+                da.Dispose();
+                ds.Dispose();
+                conn.Close();
+            }
+            #endregion
+        }
+
+        /// <summary>
+        /// 启用事务的数据库处理
+        /// </summary>
+        /// <param name="sql"></param>
+        public void ExecuteNonQueryTransaction(string sql)
+        {
+            try
+            {
+                Database enterpriseDb = EnterpriseLibraryContainer.Current.GetInstance<Database>(_connectKey);
+                using (DbConnection conn = enterpriseDb.CreateConnection())
+                {
+                    conn.Open();
+                    DbTransaction trans = conn.BeginTransaction();
+                    try
+                    {
+                        DbCommand cmd1 = conn.CreateCommand();
+                        cmd1.Transaction = trans;
+
+                        cmd1.CommandText = sql;
+
+                        Monitor.Enter(obj);
+                        try
+                        {
+                            int i = cmd1.ExecuteNonQuery();
+                        }
+                        finally
+                        {
+                            Monitor.Exit(obj);
+                        }
+
+                        trans.Commit();
+                    }
+                    catch (Exception ex)
+                    {
+                        _logger.Error("ExecuteNonQueryTransaction:插入失败：" + sql + ex.Message);
+                        trans.Rollback();
+                    }
+                    conn.Close();
+                }
+            }
+            catch (Exception exOpen)
+            {
+                
+            }
+            finally
+            {
+                
+            }
+        }
+
+        public abstract string GetTimeString(DateTime time);
+    }
+}
