@@ -45,7 +45,9 @@ namespace Echo.EDatabase
                 ConnectionStringSettings connSetting = collection[connName];
                 if (connSetting.ProviderName.Contains("MySqlClient"))
                 {
-                    return new MySqlOperater();
+                    IDbOperater mySqlOper = new MySqlOperater();
+                    mySqlOper.ConnectString = connName;
+                    return mySqlOper;
                 }
                 if (connSetting.ProviderName.Contains("SqlClient"))
                 {

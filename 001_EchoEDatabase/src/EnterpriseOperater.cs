@@ -111,10 +111,20 @@ namespace Echo.EDatabase
         /// <returns></returns>
         public DataTable LoadTable(string sql)
         {
+            return LoadTable(sql, null);
+        }
+
+        /// <summary>
+        /// 执行指定SQL语句，值以参数传入
+        /// </summary>
+        public DataTable LoadTable(string sql, DbParameter[] parameters)
+        {
             try
             {
                 Database enterpriseDb = EnterpriseLibraryContainer.Current.GetInstance<Database>(_connectKey);
                 DbCommand dbCommand = enterpriseDb.GetSqlStringCommand(sql);
+                if (parameters != null)
+                    dbCommand.Parameters.AddRange(parameters);
                 DataSet objDataSet = enterpriseDb.ExecuteDataSet(dbCommand);
 
                 if (objDataSet != null)
@@ -205,9 +215,30 @@ namespace Echo.EDatabase
         public int ExecuteNonQuery(string sql, DbParameter[] parameters)
         {
             int retVal = 0;
-
+            try
+            {
+                Database enterpriseDb = GetDatabase();
+                DbCommand dbCommand = enterpriseDb.GetSqlStringCommand(sql);
+                dbCommand.Parameters.AddRange(parameters);
+                retVal = enterpriseDb.ExecuteNonQuery(dbCommand);
+            }
+            catch (Exception ex)
+            {
+                _logger.Error("ExecuteNonQuery:" + sql + ex.Message);
+            }
 
             return retVal;
+        }
+
+        /// <summary>
+        /// 创建参数，时间存为GetTimeString所写的文本
+        /// </summary>
+        public DbParameter CreateParameter(string name, object value)
+        {
+            DbParameter parameter = GetDatabase().GetSqlStringCommand(string.Empty).CreateParameter();
+            parameter.ParameterName = name;
+            parameter.Value = value is DateTime ? ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss") : value;
+            return parameter;
         }
 
         /// <summary>

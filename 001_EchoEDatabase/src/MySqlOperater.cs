@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using MySql.Data.MySqlClient;
 using System.Data;
+using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace Echo.EDatabase
@@ -114,6 +115,11 @@ namespace Echo.EDatabase
 
         public DataTable LoadTable(string sql)
         {
+            return LoadTable(sql, null);
+        }
+
+        public DataTable LoadTable(string sql, DbParameter[] parameters)
+        {
             CheckConnectString();
             if (string.IsNullOrEmpty(sql))
                 throw new Exception("表名称不能为空");
@@ -123,7 +129,7 @@ namespace Echo.EDatabase
                 try
                 {
                     conn.Open();
-                    DataSet MyDs = MySqlHelper.ExecuteDataset(conn, sql);
+                    DataSet MyDs = MySqlHelper.ExecuteDataset(conn, sql, ToMySqlParameters(parameters));
                     if (MyDs != null)
                         return MyDs.Tables[0];
                 }
@@ -141,13 +147,18 @@ namespace Echo.EDatabase
 
         public void ExecuteNoQuery(string sql)
         {
+            ExecuteNonQuery(sql, null);
+        }
+
+        public int ExecuteNonQuery(string sql, DbParameter[] parameters)
+        {
             CheckConnectString();
             using (MySqlConnection conn = new MySqlConnection(_connectKey))
             {
                 try
                 {
                     conn.Open();
-                    MySqlHelper.ExecuteNonQuery(conn, sql, null);
+                    return MySqlHelper.ExecuteNonQuery(conn, sql, ToMySqlParameters(parameters));
                 }
                 catch (MySqlException ex)
                 {
@@ -158,6 +169,20 @@ namespace Echo.EDatabase
                     conn.Close();
                 }
             }
+            return 0;
+        }
+
+        /// <summary>
+        /// Dates become the text that GetTimeString writes.
+        /// </summary>
+        public DbParameter CreateParameter(string name, object value)
+        {
+            return new MySqlParameter(name, value is DateTime ? ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss") : value);
+        }
+
+        private static MySqlParameter[] ToMySqlParameters(DbParameter[] parameters)
+        {
+            return parameters == null ? null : parameters.Cast<MySqlParameter>().ToArray();
         }
 
         public void ExecuteNoQuerys(string[] sqls)
@@ -209,12 +234,35 @@ namespace Echo.EDatabase
             return string.Format("'{0}'", time.ToString("yyyy-MM-dd HH:mm:ss"));
         }
 
+        /// <summary>
+        /// Runs the statements in one transaction: a failing one rolls them all back.
+        /// </summary>
         public void ExecuteNonQuery(string[] sqls)
         {
+            CheckConnectString();
+            using (MySqlConnection conn = new MySqlConnection(_connectKey))
+            {
+                MySqlTransaction trans = null;
+                try
+                {
+                    conn.Open();
+                    trans = conn.BeginTransaction();
+                    foreach (string sql in sqls)
+                        new MySqlCommand(sql, conn, trans).ExecuteNonQuery();
+                    trans.Commit();
+                }
+                catch (MySqlException ex)
+                {
+                    _logger.Error("ExecuteNonQuery:" + ex.Message);
+                    if (trans != null)
+                        trans.Rollback();
+                }
+            }
         }
 
         public void ExecuteNonQueryTransaction(string sql)
         {
+            ExecuteNonQuery(new string[] { sql });
         }
     }
 }
