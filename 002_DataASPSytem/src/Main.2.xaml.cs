@@ -10,14 +10,11 @@ using System.Windows.Controls.Primitives;
 
 using Echo.EDatabase;
 using Echo;
-using Echo.Interface;
-using Echo.Interface.ecg;
 
 using CALDERIA.Trend;
 
 using log4net;
 using Spire.Xls;
-using Spire.Xls.Core.Spreadsheet;
 using Syncfusion.Pdf;
 using Syncfusion.Pdf.Grid;
 using System.Windows.Input;

@@ -32,10 +32,7 @@ namespace DataASPSytem
         {
             string ivStr = textBox1.Text;
             string sercurityCode = textBox2.Text;
-            Security sercurity = new Security();
-            sercurity.IV = ivStr;
-            sercurity.Key = "CHANGEME";
-            string r2 = sercurity.Encrypt("Admin");
+            string r2 = RegistCode(ivStr);
             if (r2 == sercurityCode)
             {
                 List<string> list = new List<string>();
@@ -62,7 +59,23 @@ namespace DataASPSytem
             }
         }
 
-        private void Grid_Loaded(object sender, RoutedEventArgs e)
+        /// <summary>
+        /// The code this machine must be registered with: "Admin" encrypted with the machine code
+        /// as IV.
+        /// </summary>
+        public static string RegistCode(string ivStr)
+        {
+            Security sercurity = new Security();
+            sercurity.IV = ivStr;
+            sercurity.Key = "CHANGEME";
+            return sercurity.Encrypt("Admin");
+        }
+
+        /// <summary>
+        /// The machine code: the MAC address of the last IP-enabled adapter, each byte inverted, as
+        /// hex.
+        /// </summary>
+        public static string MachineCode()
         {
             string macAddr = string.Empty;
             //(asp-Win32_NetworkAdapterConfiguration,net-NetworkAdapterConfiguration)可配置网络的管理属性
@@ -77,7 +90,6 @@ namespace DataASPSytem
                 }
             }
             macAddr = macAddr.Replace(":", string.Empty);
-            Security sercurity = new Security();
             byte[] macBytes = EConvert.HexToBytes(macAddr);
             byte[] macBytes2 = new byte[6];
             for (int i = 0; i < macBytes.Length; i++)
@@ -85,8 +97,12 @@ namespace DataASPSytem
                 macBytes2[i] = (byte)(255-macBytes[i]);
             }
             string r = EConvert.ToHexString(macBytes2);
-            sercurity.IV = r;
-            textBox1.Text = r.Replace(" ", "");
+            return r.Replace(" ", "");
+        }
+
+        private void Grid_Loaded(object sender, RoutedEventArgs e)
+        {
+            textBox1.Text = MachineCode();
         }
     }
 }

@@ -207,7 +207,7 @@ namespace DataASPSytem
         //增加
         private void btnSet_Click(object sender, RoutedEventArgs e)
         {
-
+            this.UpdatePatientInfoIntoTable();
         }
         //取消
         private void btnCannel_Click(object sender, RoutedEventArgs e)

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using DataASPSytem.LuDataClass;
 namespace DataASPSytem
 {
     /// <summary>
