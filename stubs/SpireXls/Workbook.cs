@@ -2,9 +2,11 @@
 // SaveToFile writes what the file's extension names: CSV text for .csv, else an xlsx workbook.
 using System;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using ClosedXML.Excel;
+using ExcelNumberFormat;
 
 namespace Spire.Xls
 {
@@ -37,7 +39,14 @@ namespace Spire.Xls
             }
             IXLRange used = _book.Worksheet(1).RangeUsed();
             File.WriteAllLines(fileName, used == null ? new string[0] : used.Rows().Select(row =>
-                string.Join(",", row.Cells().Select(cell => CsvField(cell.GetFormattedString())))));
+                string.Join(",", row.Cells().Select(cell => CsvField(CellText(cell))))));
+        }
+
+        /// <summary>The cell's value as its number format shows it.</summary>
+        private static string CellText(IXLCell cell)
+        {
+            string format = cell.Style.NumberFormat.Format;
+            return string.IsNullOrEmpty(format) ? cell.GetFormattedString() : new NumberFormat(format).Format(cell.Value, CultureInfo.InvariantCulture);
         }
 
         private static string CsvField(string text)
