@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using CALDERIA.Trend.Data;
 using CALDERIA.Trend.Device;
+using CALDERIA.Trend.IO;
 using TrendMonitor;
 using Xunit;
 
@@ -75,6 +76,21 @@ namespace DataASPSytem.Tests
             Assert.Equal(3, info.DeviceID);
             Assert.Equal(1, info.PatientType);
             Assert.Empty(none.DicPatientAcqData);
+        }
+
+        [Fact]
+        public void TransportSkipsToTheStartCodeAndKeepsThroughTheEndCode()
+        {
+            SimulatedMonitor monitor = new SimulatedMonitor(3, 7, 1, Start, 400, new byte[] { 38, 12, 98, 70 });
+            monitor.Write(Request, 0, Request.Length);
+            monitor.Write(Request, 0, Request.Length);
+            monitor.Read(new byte[3], 0, 3);
+
+            byte[] frame = new TrendTransport(monitor).ReadFrame(0xFE, 0xFF);
+
+            Assert.Equal(new byte[] { 0xFE, 3, 7, 1 }, frame.Take(4));
+            Assert.Equal(16 + 4 + 1, frame.Length);
+            Assert.Equal(0xFF, frame[frame.Length - 1]);
         }
 
         [Fact]
