@@ -237,8 +237,16 @@ namespace Echo.EDatabase
         {
             DbParameter parameter = GetDatabase().GetSqlStringCommand(string.Empty).CreateParameter();
             parameter.ParameterName = name;
-            parameter.Value = value is DateTime ? ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss") : value;
+            parameter.Value = ParameterValue(value);
             return parameter;
+        }
+
+        /// <summary>
+        /// 参数值：时间存为GetTimeString所写的文本，其余不变
+        /// </summary>
+        internal static object ParameterValue(object value)
+        {
+            return value is DateTime ? ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss") : value;
         }
 
         /// <summary>

@@ -177,7 +177,7 @@ namespace Echo.EDatabase
         /// </summary>
         public DbParameter CreateParameter(string name, object value)
         {
-            return new MySqlParameter(name, value is DateTime ? ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss") : value);
+            return new MySqlParameter(name, EnterpriseOperater.ParameterValue(value));
         }
 
         private static MySqlParameter[] ToMySqlParameters(DbParameter[] parameters)

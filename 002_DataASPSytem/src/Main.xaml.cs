@@ -672,10 +672,11 @@ namespace DataASPSytem
         private void comboBoxTrendPageNum_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             List<DataRow> page = trendRows.Skip(Math.Max(0, comboBoxTrendPageNum.SelectedIndex) * TrendPageSize).Take(TrendPageSize).ToList();
-            yselist = page.Select(r => new Etco2(Convert.ToDouble(r["ETCO2"]), TimeOf(r).ToString("HH:mm:ss"))).ToList();
-            rlist = page.Select(r => new RR(Convert.ToDouble(r["RR"]), TimeOf(r).ToString("HH:mm:ss"))).ToList();
-            slist = page.Select(r => new Spo2(Convert.ToDouble(r["SPO2"]), TimeOf(r).ToString("HH:mm:ss"))).ToList();
-            plist = page.Select(r => new PR(Convert.ToDouble(r["PR"]), TimeOf(r).ToString("HH:mm:ss"))).ToList();
+            List<string> times = page.Select(r => TimeOf(r).ToString("HH:mm:ss")).ToList();
+            yselist = page.Select((r, i) => new Etco2(Convert.ToDouble(r["ETCO2"]), times[i])).ToList();
+            rlist = page.Select((r, i) => new RR(Convert.ToDouble(r["RR"]), times[i])).ToList();
+            slist = page.Select((r, i) => new Spo2(Convert.ToDouble(r["SPO2"]), times[i])).ToList();
+            plist = page.Select((r, i) => new PR(Convert.ToDouble(r["PR"]), times[i])).ToList();
             melist.Clear();
             elist = yselist;
             if (ecbdw.SelectedIndex == 1)
@@ -692,8 +693,8 @@ namespace DataASPSytem
             srr.DataSource = rlist;
             ssp.DataSource = slist;
             spr.DataSource = plist;
-            elabels.Content = page.Count > 0 ? TimeOf(page[0]).ToString("HH:mm:ss") : string.Empty;
-            elabele.Content = page.Count > 0 ? TimeOf(page[page.Count - 1]).ToString("HH:mm:ss") : string.Empty;
+            elabels.Content = times.FirstOrDefault() ?? string.Empty;
+            elabele.Content = times.LastOrDefault() ?? string.Empty;
             foreach (XamChart chart in new[] { etco2, rr, spo2, pr })
             {
                 chart.DataSourceRefresh();
