@@ -71,7 +71,10 @@ namespace DataASPSytem
         private Worksheet spireSheet;
         private string loadedDay;
 
-        /// <summary>Set by QuertResultWindow: the patient and day that Refresh loads.</summary>
+        /// <summary>
+        /// Set by QuertResultWindow: the patient's name and the day its stay begins, which the next
+        /// Refresh loads; cleared once loaded.
+        /// </summary>
         public string LocationDate;
         public string LocationName;
 
@@ -556,8 +559,9 @@ namespace DataASPSytem
         }
 
         /// <summary>
-        /// Rebuilds the tree from PATIENTDATA: a node a patient ID, under it a node a day. Where
-        /// LocationName and LocationDate name a patient and day in it, that day is loaded.
+        /// Rebuilds the tree from PATIENTDATA: a node a patient ID, under it a node a day. Where a
+        /// PATIENTINFO row named LocationName begins on LocationDate, its ID's day LocationDate (or,
+        /// with no samples that day, its first later day) is loaded, and the two are cleared.
         /// </summary>
         public void Refresh()
         {
@@ -580,9 +584,19 @@ namespace DataASPSytem
             treeViewDateName.ItemTemplate = template;
             treeViewDateName.ItemsSource = patients;
 
-            PropertyNodeItem located = patients.Where(p => p.DisplayName == LocationName).SelectMany(p => p.Children).FirstOrDefault(d => d.DisplayName == LocationDate);
+            PropertyNodeItem located = null;
+            if (LocationName != null && LocationDate != null)
+            {
+                DbParameter[] parameters = DayParameters(null, LocationDate).Concat(new[] { App.DbOper.CreateParameter("@name", LocationName) }).ToArray();
+                DataTable found = App.DbOper.LoadTable("select ID from PATIENTINFO where NAME=@name and BEGINDATE>=@begin and BEGINDATE<@end", parameters);
+                located = found == null ? null : found.Rows.Cast<DataRow>().Join(patients, r => r["ID"].ToString(), p => p.Name, (r, p) => p)
+                    .SelectMany(p => p.Children).FirstOrDefault(d => string.CompareOrdinal(d.DisplayName, LocationDate) >= 0);
+            }
             if (located != null)
+            {
+                LocationName = LocationDate = null;
                 LoadDay(located.Name, located.DisplayName);
+            }
         }
 
         /// <summary>A day loads that patient's day, a patient its first day.</summary>
