@@ -51,6 +51,8 @@ namespace Echo.EDatabase
             try
             {
                 db = GetDatabase();
+                using (DbConnection conn = db.CreateConnection())
+                    conn.Open();
                 return true;
             }
             catch (Exception ex)
@@ -250,50 +252,40 @@ namespace Echo.EDatabase
         }
 
         /// <summary>
-        /// 执行指定SQL语句组，无返回
+        /// 执行指定SQL语句组，无返回：在一个事务中执行，一条失败则全部回滚
         /// </summary>
         /// <param name="sqls"></param>
         public void ExecuteNonQuery(string[] sqls)
         {
-            DateTime dt1 = DateTime.Now;
-
             #region
-            using (SqlConnection conn = new SqlConnection(_connectKey))
+            try
             {
-                conn.Open();
-                SqlDataAdapter da = new SqlDataAdapter();
-                //创建SqlDataAdapter.SelectCommand，用Select返回数据
-                da.SelectCommand = new SqlCommand("select devid,data_time,data_value from CurrentTest", conn);
-                //创建SqlDataAdapter.InsertCommand，用Insert插入数据
-                da.InsertCommand = new SqlCommand("insert into CurrentTest (devid,data_time,data_value)  values (@devid,@data_time,@data_value);", conn);
-                //定义SqlDataAdapter.InsertCommand，的参数
-                da.InsertCommand.Parameters.Add("@devid", SqlDbType.Char, 18, "devid");
-                da.InsertCommand.Parameters.Add("@data_time", SqlDbType.Char, 19, "data_time");
-                da.InsertCommand.Parameters.Add("@data_value", SqlDbType.Int, 8, "data_value");
-                da.InsertCommand.UpdatedRowSource = UpdateRowSource.None;
-                da.UpdateBatchSize = 0;
-                DataSet ds = new DataSet();
-                da.Fill(ds);
-
-                Random rd = new Random(1000);
-                for (int i = 0; i < 100000; i++)
+                using (DbConnection conn = GetDatabase().CreateConnection())
                 {
-                    object[] vals = { "DEVID" + i, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), rd.Next(1, 1000) };
-                    ds.Tables[0].Rows.Add(vals);
-
-                    if (i % 300 == 0)
+                    conn.Open();
+                    DbTransaction trans = conn.BeginTransaction();
+                    try
                     {
-                        da.Update(ds.Tables[0]);
-                        ds.Tables[0].Clear();
+                        foreach (string sql in sqls)
+                        {
+                            DbCommand cmd = conn.CreateCommand();
+                            cmd.Transaction = trans;
+                            cmd.CommandText = sql;
+                            cmd.ExecuteNonQuery();
+                        }
+                        trans.Commit();
                     }
+                    catch (Exception ex)
+                    {
+                        _logger.Error("ExecuteNonQuery:" + ex.Message);
+                        trans.Rollback();
+                    }
+                    conn.Close();
                 }
-                //执行批量操作
-                da.Update(ds.Tables[0]);
-                ds.Tables[0].Clear();
-
-                da.Dispose();
-                ds.Dispose();
-                conn.Close();
+            }
+            catch (Exception exOpen)
+            {
+                _logger.Error("ExecuteNonQuery:" + exOpen.Message);
             }
             #endregion
         }
@@ -340,7 +332,7 @@ namespace Echo.EDatabase
             }
             catch (Exception exOpen)
             {
-                
+                _logger.Error("ExecuteNonQueryTransaction:" + exOpen.Message);
             }
             finally
             {

@@ -3,6 +3,9 @@ using System.Configuration;
 using System.Data;
 using System.Linq;
 using Echo.EDatabase;
+using log4net.Appender;
+using log4net.Config;
+using log4net.Core;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -57,8 +60,22 @@ namespace DataASPSytem.Tests
         {
             _db.ExecuteNonQueryTransaction("insert into PATIENTMACHINE values('1',1,0); insert into PATIENTMACHINE values('2',1,0)");
             _db.ExecuteNonQueryTransaction("insert into PATIENTMACHINE values('3',1,0); insert into NOSUCHTABLE values(1)");
+            _db.ExecuteNonQuery(new[] { "insert into PATIENTMACHINE values('4',1,0)", "insert into PATIENTMACHINE values('5',1,0)" });
+            _db.ExecuteNonQuery(new[] { "insert into PATIENTMACHINE values('6',1,0)", "insert into NOSUCHTABLE values(1)" });
 
-            Assert.Equal(2, Count("PATIENTMACHINE"));
+            Assert.Equal(new[] { "1", "2", "4", "5" }, _db.LoadTable("PATIENTMACHINE", null, "ID").Rows.Cast<DataRow>().Select(r => r["ID"].ToString()));
+        }
+
+        [Fact]
+        public void TransactionOnADatabaseThatCannotOpenIsLogged()
+        {
+            IDbOperater unreachable = DbOperFactory.GetDbOper("Unreachable");
+            MemoryAppender log = new MemoryAppender();
+            BasicConfigurator.Configure(log);
+
+            unreachable.ExecuteNonQueryTransaction("insert into PATIENTMACHINE values('1',1,0)");
+
+            Assert.Contains(log.GetEvents(), e => e.Level == Level.Error && e.RenderedMessage.StartsWith("ExecuteNonQueryTransaction:"));
         }
 
         [Fact]
@@ -85,6 +102,7 @@ namespace DataASPSytem.Tests
 
             Assert.True(_db.CanAccess());
             Assert.False(missing.CanAccess());
+            Assert.False(DbOperFactory.GetDbOper("Unreachable").CanAccess());
         }
 
         [Fact]
