@@ -15,7 +15,7 @@ namespace TrendMonitor
         private readonly Queue<byte> _output = new Queue<byte>();
         private readonly byte[] _frame;
 
-        /// <param name="samples">Each sample is EtCO2, RR, SpO2 (low 7 bits) and PR.</param>
+        /// <param name="samples">Each sample is EtCO2, RR, SpO2 (low 7 bits; the top bit is PR's bit 8) and PR's low 8 bits.</param>
         public SimulatedMonitor(byte deviceId, byte patientId, byte patientType, DateTime start, int pressure, params byte[][] samples)
         {
             List<byte> frame = new List<byte>

@@ -34,7 +34,7 @@ namespace DataASPSytem.Tests
             Assert.Equal(400, data.AtmosPress);
             DataCell[] cells = data.DateCellList.DataCellWorks;
             Assert.Equal(new[] { Start, Start.AddSeconds(12), Start.AddSeconds(24) }, cells.Select(c => c.AcqTime));
-            Assert.Equal(new float[] { 38, 12, 98, 70 }, new[] { cells[0].EtCO2, cells[0].RR, cells[0].SPO2, cells[0].PR });
+            Assert.Equal(new float[] { 38, 12, 98, 326 }, new[] { cells[0].EtCO2, cells[0].RR, cells[0].SPO2, cells[0].PR });
             Assert.Equal(new float[] { 41, 15, 96, 75 }, new[] { cells[2].EtCO2, cells[2].RR, cells[2].SPO2, cells[2].PR });
         }
 
@@ -50,7 +50,7 @@ namespace DataASPSytem.Tests
 
             DataCell[] cells = data.DateCellList.DataCellWorks;
             Assert.Equal(new[] { Start, Start.AddSeconds(60) }, cells.Select(c => c.AcqTime));
-            Assert.Equal(new float[] { 31, 11, 97, 61 }, new[] { cells[1].EtCO2, cells[1].RR, cells[1].SPO2, cells[1].PR });
+            Assert.Equal(new float[] { 31, 11, 97, 317 }, new[] { cells[1].EtCO2, cells[1].RR, cells[1].SPO2, cells[1].PR });
             Assert.Equal(400, data.AtmosPress);
         }
 

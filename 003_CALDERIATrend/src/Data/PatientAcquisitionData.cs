@@ -76,9 +76,10 @@ namespace CALDERIA.Trend.Data
 
                 dc.EtCO2 = patientData[i * 4];
                 dc.RR = patientData[i * 4 + 1];
-                // The low 7 bits of byte 2 give SpO2, e.g. 0xE2 gives 98.
+                // The low 7 bits of byte 2 give SpO2, e.g. 0xE2 gives 98; its top bit is PR's
+                // bit 8, so 0xE2 and 70 give a PR of 326.
                 dc.SPO2 = patientData[i * 4 + 2] & 0x7F;
-                dc.PR = ((patientData[i * 4 + 2] & 0xF0) & 256) + (patientData[i * 4 + 3]);
+                dc.PR = ((patientData[i * 4 + 2] & 0x80) << 1) + (patientData[i * 4 + 3]);
 
                 da[i] = dc;
             }
@@ -106,7 +107,7 @@ namespace CALDERIA.Trend.Data
                 dc.EtCO2 = patientData[i * 4];
                 dc.RR = patientData[i * 4 + 1];
                 dc.SPO2 = patientData[i * 4 + 2] & 0x7F;
-                dc.PR = ((patientData[i * 4 + 2] & 0xF0) & 256) + (patientData[i * 4 + 3]);
+                dc.PR = ((patientData[i * 4 + 2] & 0x80) << 1) + (patientData[i * 4 + 3]);
 
                 da[i] = dc;
             }
