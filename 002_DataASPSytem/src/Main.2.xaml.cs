@@ -456,10 +456,13 @@ namespace DataASPSytem
 
         private void button3_Click_1(object sender, RoutedEventArgs e)//set params for spo2
         {
+            double max, min;
+            if (!TryReadRange(spo2RangeMaxValue, spo2RangeMinValue, out max, out min))
+                return;
             spo2.Axes[0].AxisType = AxisType.PrimaryY;
             spo2.Axes[0].AutoRange = false;
-            spo2.Axes[0].Maximum = Convert.ToDouble(spo2RangeMaxValue.Text);
-            spo2.Axes[0].Minimum = Convert.ToDouble(spo2RangeMinValue.Text);
+            spo2.Axes[0].Maximum = max;
+            spo2.Axes[0].Minimum = min;
             spo2.Axes[0].Unit = 10;
             spo2.Refresh();
         }
@@ -469,10 +472,13 @@ namespace DataASPSytem
         /// </summary>
         private void button4_Click_1(object sender, RoutedEventArgs e) //set params for pr
         {
+            double max, min;
+            if (!TryReadRange(prRangeMaxValue, prRangeMinValue, out max, out min))
+                return;
             pr.Axes[0].AxisType = AxisType.PrimaryY;
             pr.Axes[0].AutoRange = false;
-            pr.Axes[0].Maximum = Convert.ToDouble(prRangeMaxValue.Text);
-            pr.Axes[0].Minimum = Convert.ToDouble(prRangeMinValue.Text);
+            pr.Axes[0].Maximum = max;
+            pr.Axes[0].Minimum = min;
             pr.Axes[0].Unit = 10;
             pr.Refresh();
         }

@@ -331,6 +331,7 @@ namespace DataASPSytem
                 pr.Axes[1].Minimum = 0;
                 pr.Axes[1].Unit = 10;
                 edw.Content = "%"; // 考虑到和临床上的交流方便，"%Vol"和"%"均可
+                pedw.Content = "%";
                 etco2.Series[0].DataSource = elist;
             }
             else if (ecbdw.SelectedIndex == 1)
@@ -419,7 +420,7 @@ namespace DataASPSytem
             if (pageCurrent <= 0)
             {
                 MessageBox.Show("已经是第一页,请点击\"下一页\"查看!");
-                pageCurrent = 0;
+                pageCurrent = 1;
                 return;
             }
 
@@ -446,12 +447,13 @@ namespace DataASPSytem
             datatable = datatableOrg.Clone();
             List<DataRow> list = new List<DataRow>();
 
-            // When the chosen interval equals the base interval, every row is kept unchanged.
+            // When the chosen interval equals the base interval, every row is kept unchanged; a
+            // table with no rows leaves datatable empty.
             if (ntimeslot == nInitTimeSlot)
             {
                 datatable = datatableOrg.Copy();
             }
-            else
+            else if (datatableOrg.Rows.Count > 0)
             {
                 // 起始时间点
                 DateTime datetimeBegin = DateTime.Parse(datatableOrg.Rows[0]["DATETIME"].ToString());
@@ -716,12 +718,27 @@ namespace DataASPSytem
             }
         }
 
+        /// <summary>
+        /// The range in the two boxes; false, after saying so, when either is not a number.
+        /// </summary>
+        private static bool TryReadRange(TextBox max, TextBox min, out double maxValue, out double minValue)
+        {
+            minValue = 0;
+            if (double.TryParse(max.Text, out maxValue) && double.TryParse(min.Text, out minValue))
+                return true;
+            MessageBox.Show("Please input numbers for the range!");
+            return false;
+        }
+
         private static void SetValueAxis(XamChart chart, TextBox max, TextBox min)
         {
+            double maxValue, minValue;
+            if (!TryReadRange(max, min, out maxValue, out minValue))
+                return;
             chart.Axes[0].AxisType = AxisType.PrimaryY;
             chart.Axes[0].AutoRange = false;
-            chart.Axes[0].Maximum = Convert.ToDouble(max.Text);
-            chart.Axes[0].Minimum = Convert.ToDouble(min.Text);
+            chart.Axes[0].Maximum = maxValue;
+            chart.Axes[0].Minimum = minValue;
             chart.Axes[0].Unit = (chart.Axes[0].Maximum - chart.Axes[0].Minimum) / 10;
             chart.Refresh();
         }

@@ -26,8 +26,8 @@ namespace DataASPSytem
             // The style is read, changed and written back, so every other bit of the window style
             // keeps its value.
             int GWL_STYLE = -16;
-            int WS_MAXIMIZE = 0x10000;
-            int WS_MAXIMIZEBOX = 0x20000;
+            int WS_MAXIMIZEBOX = 0x10000;
+            int WS_MINIMIZEBOX = 0x20000;
             int SWP_NOSIZE = 0x0001;
             int SWP_NOMOVE = 0x0002;
             int SWP_FRAMECHANGED = 0x0020;
@@ -39,7 +39,7 @@ namespace DataASPSytem
             }
             else
             {
-                val |= WS_MAXIMIZE;
+                val |= WS_MINIMIZEBOX;
                 val |= WS_MAXIMIZEBOX; //使用最大化按钮
             }
             SetWindowLong(_windowHandle, GWL_STYLE, val);
@@ -59,7 +59,8 @@ namespace DataASPSytem
             // same value back.
             this.textBox4.Text = Common.HospitalName;
 
-            this.DisableMaxmizebox(true);
+            // The window has no handle until its source is initialized.
+            this.SourceInitialized += (s, e) => this.DisableMaxmizebox(true);
 
             
         }

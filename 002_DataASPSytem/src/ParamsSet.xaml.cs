@@ -57,7 +57,8 @@ namespace DataASPSytem
         {
             InitializeComponent();
             textBox4.Text = Common.HospitalName;
-            DisableMaxmizebox(true);
+            // The window has no handle until its source is initialized.
+            SourceInitialized += (s, e) => DisableMaxmizebox(true);
         }
 
         private void btnCannel_Click(object sender, RoutedEventArgs e)

@@ -133,7 +133,7 @@ namespace DataASPSytem
             if (isDisable)
             {
 
-                oldWindowLongValue &= ~WS_MINIMIZEBOX;
+                oldWindowLongValue &= ~WS_MAXIMIZEBOX;
             }
             else
             {

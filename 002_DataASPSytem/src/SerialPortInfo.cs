@@ -12,35 +12,42 @@ namespace DataASPSytem
         }
 
         /// <summary>
-        /// Builds port settings from text. Parity text that matches no case leaves PortPrity at
-        /// Parity.None, and a null parity string throws.
+        /// Builds port settings from text. Baud rate and data bits that are not numbers stay 9600
+        /// and 8. Parity text that matches no case leaves PortPrity at Parity.None, and a null
+        /// parity string throws.
         /// </summary>
         public SerialPortInfo(string port, string baudrate, string databit, string stopbit, string paritybit)
         {
             this.PortName = port;
-            int db = 8;
-            int.TryParse(databit, out db);
+            int db;
+            if (!int.TryParse(databit, out db)) db = 8;
             float sb = 1f;
-            float.TryParse(stopbit, out sb);
-            int br = 9600;
-            int.TryParse(baudrate, out br);
+            bool sbNumber = float.TryParse(stopbit, out sb);
+            int br;
+            if (!int.TryParse(baudrate, out br)) br = 9600;
             this.BaudRate = br;
 
 
             this.StopBit = (StopBits)(int)sb;
 
             // Stop bits are matched after formatting to one decimal: "1" gives "1.0" and One,
-            // "1.5" gives OnePointFive, and "2" gives "2.0" and Two. Any other value gives None.
-            string sbt = sb.ToString("f1");
+            // "1.5" gives OnePointFive, and "2" gives "2.0" and Two. Text that is no number is
+            // matched by its name, ignoring case, as the stop-bit list shows it ("OnePointFive");
+            // empty text keeps One. Any other value gives None.
+            string sbt = sbNumber ? sb.ToString("f1") : (stopbit ?? string.Empty).ToLower();
             switch (sbt)
             {
                 case "1.0":
+                case "one":
+                case "":
                     this.StopBit = StopBits.One;
                     break;
                 case "1.5":
+                case "onepointfive":
                     this.StopBit = StopBits.OnePointFive;
                     break;
                 case "2.0":
+                case "two":
                     this.StopBit = StopBits.Two;
                     break;
                 default:

@@ -95,10 +95,11 @@ namespace DataASPSytem
             var serialportinfo = new SerialPortInfo(portName, baudrate, databit, stopbit, parity);
 
             List<string> column =new List<string>();
-            // Only the port name is passed to SetConfig. Column names and key values are paired by
-            // position, so both lists must stay the same length.
-            column.Add("PortName");        
-            List<string> keys = new List<string>() { portName };
+            // All five settings, as the settings object reads them, are passed to SetConfig.
+            // Column names and key values are paired by position, so both lists must stay the
+            // same length.
+            column.AddRange(new[] { "PortName", "BaudRate", "DataBit", "StopBit", "ParityBit" });
+            List<string> keys = new List<string>() { portName, serialportinfo.BaudRate.ToString(), serialportinfo.DataBits.ToString(), serialportinfo.StopBit.ToString(), serialportinfo.PortPrity.ToString() };
 
             if (Common.SetConfig(column, keys))
             {

@@ -17,24 +17,29 @@ namespace DataASPSytem
         public SerialPortInfo(string port,string baudrate,string databit,string stopbit, string paritybit)
         {
             PortName = port;
-            int dBit = 8;
-            int.TryParse(databit, out dBit);
+            int dBit;
+            if (!int.TryParse(databit, out dBit)) dBit = 8;
             float sBit = 1;
-            float.TryParse(stopbit,out sBit);
-            int bRate = 9600;
-            int.TryParse(baudrate, out bRate);
+            bool sBitNumber = float.TryParse(stopbit,out sBit);
+            int bRate;
+            if (!int.TryParse(baudrate, out bRate)) bRate = 9600;
             BaudRate = bRate;
             StopBit = (StopBits)sBit;
-            string st = sBit.ToString("f1");
+            // The stop-bit list gives names such as "OnePointFive"; empty text keeps One.
+            string st = sBitNumber ? sBit.ToString("f1") : (stopbit ?? string.Empty).ToLower();
             switch(st)
             {
                 case "1.0":
+                case "one":
+                case "":
                     StopBit = StopBits.One;
                     break;
                 case "1.5":
+                case "onepointfive":
                     StopBit = StopBits.OnePointFive;
                     break;
                 case "2.0":
+                case "two":
                     StopBit = StopBits.Two;
                     break;
                 default:
@@ -158,8 +163,8 @@ namespace DataASPSytem
             SerialPortInfo port = new SerialPortInfo(portName, baudRate, dataBit, stopBit, parityBit);          
             List<string> contents = new List<string>();
             List<string> types = new List<string>();
-            types.Add("PortName");
-            contents.Add(portName);
+            types.AddRange(new[] { "PortName", "BaudRate", "DataBit", "StopBit", "ParityBit" });
+            contents.AddRange(new[] { portName, port.BaudRate.ToString(), port.DataBits.ToString(), port.StopBit.ToString(), port.PortPrity.ToString() });
             if(Common.SetConfig(types,contents))
             {
                 MessageBox.Show("Serial Port Info setup succeed!");

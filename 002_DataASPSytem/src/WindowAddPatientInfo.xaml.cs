@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Data;
+using System.Globalization;
 namespace DataASPSytem
 {
     /// <summary>
@@ -109,9 +110,9 @@ namespace DataASPSytem
                 if (!string.IsNullOrEmpty(this.textBoxNP.Text))
                 {
                     // ID, type, sex, name and room are written as quoted text. Age, height and
-                    // weight go in unquoted. The two dates go in exactly as GetTimeString formats
-                    // them.
-                    string sql = string.Format("insert into PATIENTINFO(NAME,ID,TYPE,SEX,Age,HIGHT,WEIGHT,ROOMNUM,BEGINDATE,ENDDATE) Values('{0}','{1}','{2}','{3}',{4},{5},{6},'{7}',{8},{9})"
+                    // weight go in unquoted, with a decimal point whatever the culture. The two
+                    // dates go in exactly as GetTimeString formats them.
+                    string sql = string.Format(CultureInfo.InvariantCulture, "insert into PATIENTINFO(NAME,ID,TYPE,SEX,Age,HIGHT,WEIGHT,ROOMNUM,BEGINDATE,ENDDATE) Values('{0}','{1}','{2}','{3}',{4},{5},{6},'{7}',{8},{9})"
                     , EscapeSql(this.textBoxNP.Text), EscapeSql(tmpid), EscapeSql(this.comBoxType.SelectedValue.ToString()), EscapeSql(this.comBoxSex.SelectedValue.ToString()), tmpage, tmphight, tmpweight, EscapeSql(this.textBoxRoom.Text), tmpstartDate, tmpendDate);
                     App.DbOper.ExecuteNoQuery(sql);
                     MessageBox.Show("Adding patient’s info completes.", "Error", MessageBoxButton.OK, MessageBoxImage.Information);
@@ -155,7 +156,7 @@ namespace DataASPSytem
                 float.TryParse(this.textBoxWeight.Text, out tmpweight);
                 if (!string.IsNullOrEmpty(this.textBoxNP.Text))
                 {
-                    string sql = string.Format("update PATIENTINFO set NAME='{0}',TYPE='{2}',SEX='{3}',Age={4},HIGHT={5},WEIGHT={6},ROOMNUM='{7}',ENDDATE={9}  where (ID={1} and BEGINDATE={8}) "
+                    string sql = string.Format(CultureInfo.InvariantCulture, "update PATIENTINFO set NAME='{0}',TYPE='{2}',SEX='{3}',Age={4},HIGHT={5},WEIGHT={6},ROOMNUM='{7}',ENDDATE={9}  where (ID={1} and BEGINDATE={8}) "
                    , EscapeSql(this.textBoxNP.Text), tmpid, EscapeSql(this.comBoxType.SelectedValue.ToString()), EscapeSql(this.comBoxSex.SelectedValue.ToString()), tmpage, tmphight, tmpweight, EscapeSql(this.textBoxRoom.Text), tmpstartDate, tmpendDate);
                     App.DbOper.ExecuteNoQuery(sql);
                     MessageBox.Show("Update patient’s info completes.", "Inof.", MessageBoxButton.OK, MessageBoxImage.Information);//病人信息修改成功
@@ -234,12 +235,12 @@ namespace DataASPSytem
             try
             {
                 string tmpid = this.comBoxID.SelectedValue.ToString(); //判定当前录入的ID是否为已经retrieve的ID
-                // Finds a record for this ID that lies entirely within the query day: it starts no
-                // earlier than 00:00:00 and ends no later than 23:59:59.
-                string sql = string.Format("select  *   from PATIENTINFO a where  a.BEGINDATE>={0} and  a.ENDDATE <={2}  and a.ID='{1}' ", App.DbOper.GetTimeString(DateTime.Parse(QueryDateTime + " 00:00:00")), EscapeSql(tmpid), App.DbOper.GetTimeString(DateTime.Parse(QueryDateTime + " 23:59:59")));
+                // Finds a record for this ID that covers the query day: it starts no later than
+                // 23:59:59 and ends no earlier than 00:00:00.
+                string sql = string.Format("select  *   from PATIENTINFO a where  a.BEGINDATE<={2} and  a.ENDDATE >={0}  and a.ID='{1}' ", App.DbOper.GetTimeString(DateTime.Parse(QueryDateTime + " 00:00:00")), EscapeSql(tmpid), App.DbOper.GetTimeString(DateTime.Parse(QueryDateTime + " 23:59:59")));
                 DataTable tmptable = App.DbOper.LoadTable(sql);
-                // Any exception here, including a null selected value, is swallowed and leaves the
-                // form as it was.
+                // Any exception here, including a failed query, is reported and leaves the form as
+                // it was.
                 this.DateTimeList.Clear();
                 if (tmptable.Rows.Count > 0)
                 {
@@ -273,7 +274,7 @@ namespace DataASPSytem
             }
             catch (Exception)
             {
-
+                MessageBox.Show("Reading patient’s info fails.", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 

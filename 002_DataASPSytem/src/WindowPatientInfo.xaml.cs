@@ -90,8 +90,8 @@ namespace DataASPSytem
                    // SelectionChanged, which fills the form before the call below.
                    comboBoxStartTime.SelectedIndex = 0;
                    
-                   // If PID matches a row, its values replace what the selection filled; otherwise
-                   // the text fields and dates keep them.
+                   // If PID has a row covering QueryDateTime, its values replace what the
+                   // selection filled; otherwise the text fields and dates keep them.
                    this.ShowPatientInfo(this.PID, this.QueryDateTime);
                     this.btnSet.Visibility = Visibility.Hidden;
                     this.textBlockInfo.Text = "Please select the date and patient";
@@ -163,21 +163,24 @@ namespace DataASPSytem
                float.TryParse(textBoxHight.Text, out tempHight);
                float.TryParse(textBoxWeight.Text, out (tempWeight));
                    // Only the columns listed here change, and every PATIENTINFO row with the old
-                   // ID is updated; BEGINDATE and ENDDATE keep their stored values.
-                   string str2 = string.Format("update PATIENTINFO set ID='{0}',TYPE='{2}',SEX='{3}',Age={4},HIGHT={5},WEIGHT={6},ROOMNUM='{7}', NAME ='{0}' where (ID='{1}')"
+                   // ID is updated; the ID stays the one in the ID box, and BEGINDATE and ENDDATE
+                   // keep their stored values.
+                   string str2 = string.Format("update PATIENTINFO set ID='{1}',TYPE='{2}',SEX='{3}',Age={4},HIGHT={5},WEIGHT={6},ROOMNUM='{7}', NAME ='{0}' where (ID='{1}')"
                        , EscapeSql(textBoxName.Text), EscapeSql(tempID), EscapeSql(comBoxOldType.SelectedValue.ToString()), EscapeSql(comBoxSex.SelectedValue.ToString()), age, tempHight, tempWeight, EscapeSql(textBoxRoom.Text));
 
                    App.DbOper.ExecuteNoQuery(str2);
                    // Each statement runs on its own, so if a later one throws, the earlier updates
-                   // stay applied and the catch shows the failure message.
-                   str2 = string.Format("update PATIENTDATA set ID='{0}' where ID='{1}'", EscapeSql(textBoxName.Text), EscapeSql(tempID));
+                   // stay applied and the catch shows the failure message. The samples and the
+                   // machine keep the ID in the ID box, as the patient info does.
+                   str2 = string.Format("update PATIENTDATA set ID='{0}' where ID='{1}'", EscapeSql(tempID), EscapeSql(tempID));
                    App.DbOper.ExecuteNoQuery(str2);
-                   str2 = string.Format("update PATIENTMACHINE set ID='{0}' where ID='{1}'", EscapeSql(textBoxName.Text), EscapeSql(tempID));
+                   str2 = string.Format("update PATIENTMACHINE set ID='{0}' where ID='{1}'", EscapeSql(tempID), EscapeSql(tempID));
                    App.DbOper.ExecuteNoQuery(str2);
                    
                  
                    MessageBox.Show("Update patient's info completed", "Info", MessageBoxButton.OK, MessageBoxImage.Information);
-                   this.Parent.Refresh();
+                   if (this.Parent != null)
+                       this.Parent.Refresh();
                
            }
            catch
@@ -228,7 +231,8 @@ namespace DataASPSytem
            }
        }
         /// <summary>
-        /// Fills the form from the first PATIENTINFO row whose ID equals the argument.
+        /// Fills the form from the first PATIENTINFO row whose ID equals the argument and whose
+        /// stay covers the date.
         /// </summary>
         void ShowPatientInfo(string name, DateTime dt)
        {
@@ -247,7 +251,7 @@ namespace DataASPSytem
            this.comBoxSex.ItemsSource = tempSex;
            comBoxSex.SelectedIndex = 0;
            string selectTime = App.DbOper.GetTimeString(dt);
-           string str = string.Format("select * from  PATIENTINFO where ID='{0}'",EscapeSql(name));
+           string str = string.Format("select * from  PATIENTINFO where ID='{0}' and BEGINDATE<={1} and  ENDDATE>={1}",EscapeSql(name), selectTime);
            DataTable tempTable = App.DbOper.LoadTable(str);
            if (tempTable != null && tempTable.Rows.Count > 0)
            {
@@ -312,11 +316,15 @@ namespace DataASPSytem
 
        /// <summary>
        /// Also runs when Window_Loaded sets SelectedIndex, not only when the user picks a date.
+       /// Shows the stay of PName that begins on the picked date, through the ID it has.
        /// </summary>
        private void comboBoxStartTime_SelectionChanged(object sender, SelectionChangedEventArgs e)
        {
            DateTime selectTime = DateTime.Parse(comboBoxStartTime.SelectedValue.ToString());
-           this.ShowPatientInfo(PName, selectTime);
+           DataTable ids = App.DbOper.LoadTable("select ID from PATIENTINFO where NAME=@name and BEGINDATE>=@begin and BEGINDATE<@end",
+               new[] { App.DbOper.CreateParameter("@name", PName), App.DbOper.CreateParameter("@begin", selectTime), App.DbOper.CreateParameter("@end", selectTime.AddDays(1)) });
+           if (ids != null && ids.Rows.Count > 0)
+               this.ShowPatientInfo(ids.Rows[0]["ID"].ToString(), selectTime);
        }
     }
 }

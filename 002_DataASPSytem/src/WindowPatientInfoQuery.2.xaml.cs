@@ -49,7 +49,12 @@ namespace DataASPSytem
         private void btnSet_Click(object sender, RoutedEventArgs e)
         {
             string sql = string.Empty;
-            // SelectedDate.Value throws if either picker has been cleared.
+            // A cleared picker gives no range: the user is asked to choose one.
+            if (datePickerStart.SelectedDate == null || datePickerEnd.SelectedDate == null)
+            {
+                MessageBox.Show("Please choose the inquiry time.", "Error", MessageBoxButton.OK);
+                return;
+            }
             string timestart = App.DbOper.GetTimeString(datePickerStart.SelectedDate.Value);
             // The end date is moved one day later so that stays beginning on the chosen last day
             // still match, since BEGINDATE is compared against the start of the following day.

@@ -44,6 +44,12 @@ namespace DataASPSytem
        private void btnSet_Click(object sender, RoutedEventArgs e)
        {
            string tempStr = string.Empty;
+           // A cleared picker gives no range: the user is asked to choose one.
+           if (datePickerStart.SelectedDate == null || datePickerEnd.SelectedDate == null)
+           {
+               MessageBox.Show("Please choose the inquiry time.", "Error", MessageBoxButton.OK);
+               return;
+           }
            string beginTimeStr = App.DbOper.GetTimeString(datePickerStart.SelectedDate.Value);
            // One day is added to the end date so that stays beginning at any time on the chosen
            // end day still pass BEGINDATE <= end.

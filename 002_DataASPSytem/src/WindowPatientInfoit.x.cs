@@ -153,20 +153,19 @@ namespace DataASPSytem
                 float.TryParse(this.textBoxHight.Text, out tmphight);
                 float.TryParse(this.textBoxWeight.Text, out tmpweight);
 
-                // Both ID and NAME are written from argument {0}, which is the name text box,
-                // while {1}, the ID text box, selects the rows.
-                string sql = string.Format("update PATIENTINFO set ID='{0}',TYPE='{2}',SEX='{3}',Age={4},HIGHT={5},WEIGHT={6},ROOMNUM='{7}',ENDDATE={9}, NAME ='{0}' where (ID='{1}' and BEGINDATE>= {8})"
+                // NAME is written from argument {0}, the name text box, while {1}, the ID text
+                // box, selects the rows and stays their ID.
+                string sql = string.Format("update PATIENTINFO set ID='{1}',TYPE='{2}',SEX='{3}',Age={4},HIGHT={5},WEIGHT={6},ROOMNUM='{7}',ENDDATE={9}, NAME ='{0}' where (ID='{1}' and BEGINDATE>= {8})"
                                     , EscapeSql(this.textBoxName.Text), EscapeSql(tmpid), EscapeSql(this.comBoxOldType.SelectedValue.ToString()), EscapeSql(this.comBoxSex.SelectedValue.ToString()), tmpage, tmphight, tmpweight, EscapeSql(this.textBoxRoom.Text), tmpstartDate, tmpendDate);
                 App.DbOper.ExecuteNoQuery(sql);
-                // The measurement table is re-keyed the same way: every PATIENTDATA row with the
-                // old ID is given the name text as its ID. Both updates have to agree, or the
-                // measurements lose their link to the patient record.
-                sql = string.Format("update PATIENTDATA set ID='{0}' where ID='{1}'", EscapeSql(this.textBoxName.Text), EscapeSql(tmpid));
+                // The measurement table keeps the same ID as the patient record. Both updates have
+                // to agree, or the measurements lose their link to the patient record.
+                sql = string.Format("update PATIENTDATA set ID='{0}' where ID='{1}'", EscapeSql(tmpid), EscapeSql(tmpid));
                App.DbOper. ExecuteNoQuery(sql);//同时修改测量表的ID
                 MessageBox.Show("Update patient's info completed", "Info", MessageBoxButton.OK, MessageBoxImage.Information);//病人信息修改成功
-                // Parent must be set before calling this. Otherwise this line throws after both
-                // updates have already run, and the failure message is shown.
-                Parent.Refresh();
+                // Without a Parent there is nothing to refresh.
+                if (Parent != null)
+                    Parent.Refresh();
             }
             catch
             {
@@ -294,10 +293,13 @@ namespace DataASPSytem
 
         private void comboBoxStartTime_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // The item text is the "yyyy-MM-dd" string added on load. The lookup uses PName, so it
-            // matches a row only where PName holds an ID value.
+            // The item text is the "yyyy-MM-dd" string added on load. The stay of PName that
+            // begins on it is shown through the ID it has.
             DateTime time = DateTime.Parse(comboBoxStartTime.SelectedValue.ToString());
-            ShowPatientInfo(PName, time);
+            DataTable ids = App.DbOper.LoadTable("select ID from PATIENTINFO where NAME=@name and BEGINDATE>=@begin and BEGINDATE<@end",
+                new[] { App.DbOper.CreateParameter("@name", PName), App.DbOper.CreateParameter("@begin", time), App.DbOper.CreateParameter("@end", time.AddDays(1)) });
+            if (ids != null && ids.Rows.Count > 0)
+                ShowPatientInfo(ids.Rows[0]["ID"].ToString(), time);
         }
 
     }

@@ -10,6 +10,7 @@ namespace DataASPSytem.Tests
         [InlineData("1", "none", StopBits.One, Parity.None)]
         [InlineData("1.5", "ODD", StopBits.OnePointFive, Parity.Odd)]
         [InlineData("2", "Even", StopBits.Two, Parity.Even)]
+        [InlineData("OnePointFive", "Even", StopBits.OnePointFive, Parity.Even)]
         [InlineData("3", "mark", StopBits.None, Parity.Mark)]
         [InlineData("x", "Space", StopBits.None, Parity.Space)]
         public void SerialPortInfoMatchesStopBitsAndParityText(string stopBit, string parity, StopBits stopBits, Parity expected)
@@ -23,14 +24,14 @@ namespace DataASPSytem.Tests
         }
 
         [Fact]
-        public void SerialPortInfoTextMatchingNoCaseGivesNoneAndZero()
+        public void SerialPortInfoEmptyTextKeepsTheDefaults()
         {
-            SerialPortInfo info = new SerialPortInfo("COM3", "fast", "eight", "one", "odd-ish");
+            SerialPortInfo info = new SerialPortInfo("COM3", "", "", "", "odd-ish");
 
             Assert.Equal(Parity.None, info.PortPrity);
-            Assert.Equal(StopBits.None, info.StopBit);
-            Assert.Equal(0, info.BaudRate);
-            Assert.Equal(0, info.DataBits);
+            Assert.Equal(StopBits.One, info.StopBit);
+            Assert.Equal(9600, info.BaudRate);
+            Assert.Equal(8, info.DataBits);
         }
 
         [Fact]
