@@ -260,34 +260,41 @@ namespace Echo.EDatabase
             #region
             try
             {
-                using (DbConnection conn = GetDatabase().CreateConnection())
-                {
-                    conn.Open();
-                    DbTransaction trans = conn.BeginTransaction();
-                    try
-                    {
-                        foreach (string sql in sqls)
-                        {
-                            DbCommand cmd = conn.CreateCommand();
-                            cmd.Transaction = trans;
-                            cmd.CommandText = sql;
-                            cmd.ExecuteNonQuery();
-                        }
-                        trans.Commit();
-                    }
-                    catch (Exception ex)
-                    {
-                        _logger.Error("ExecuteNonQuery:" + ex.Message);
-                        trans.Rollback();
-                    }
-                    conn.Close();
-                }
+                ExecuteInTransaction(GetDatabase().CreateConnection(), sqls);
             }
-            catch (Exception exOpen)
+            catch (Exception ex)
             {
-                _logger.Error("ExecuteNonQuery:" + exOpen.Message);
+                _logger.Error("ExecuteNonQuery:" + ex.Message);
             }
             #endregion
+        }
+
+        /// <summary>
+        /// 在一个事务中执行SQL语句组：一条失败则全部回滚，并抛出其异常
+        /// </summary>
+        internal static void ExecuteInTransaction(DbConnection conn, string[] sqls)
+        {
+            using (conn)
+            {
+                conn.Open();
+                DbTransaction trans = conn.BeginTransaction();
+                try
+                {
+                    foreach (string sql in sqls)
+                    {
+                        DbCommand cmd = conn.CreateCommand();
+                        cmd.Transaction = trans;
+                        cmd.CommandText = sql;
+                        cmd.ExecuteNonQuery();
+                    }
+                    trans.Commit();
+                }
+                catch
+                {
+                    trans.Rollback();
+                    throw;
+                }
+            }
         }
 
         /// <summary>

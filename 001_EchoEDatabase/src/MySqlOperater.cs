@@ -240,23 +240,13 @@ namespace Echo.EDatabase
         public void ExecuteNonQuery(string[] sqls)
         {
             CheckConnectString();
-            using (MySqlConnection conn = new MySqlConnection(_connectKey))
+            try
             {
-                MySqlTransaction trans = null;
-                try
-                {
-                    conn.Open();
-                    trans = conn.BeginTransaction();
-                    foreach (string sql in sqls)
-                        new MySqlCommand(sql, conn, trans).ExecuteNonQuery();
-                    trans.Commit();
-                }
-                catch (MySqlException ex)
-                {
-                    _logger.Error("ExecuteNonQuery:" + ex.Message);
-                    if (trans != null)
-                        trans.Rollback();
-                }
+                EnterpriseOperater.ExecuteInTransaction(new MySqlConnection(_connectKey), sqls);
+            }
+            catch (MySqlException ex)
+            {
+                _logger.Error("ExecuteNonQuery:" + ex.Message);
             }
         }
 
