@@ -51,9 +51,9 @@ namespace Echo.EDatabase
                 }
                 if (connSetting.ProviderName.Contains("SqlClient"))
                 {
-                    IDbOperater mySqlOper = new MsSqlOperater();
-                    mySqlOper.ConnectString = connName;
-                    return mySqlOper;
+                    IDbOperater msSqlOper = new MsSqlOperater();
+                    msSqlOper.ConnectString = connName;
+                    return msSqlOper;
 
                 }
                 if (connSetting.ProviderName.Contains("OracleClient"))
@@ -65,19 +65,15 @@ namespace Echo.EDatabase
                 }
                 if (connSetting.ProviderName.Contains("SQLite"))
                 {
-                    IDbOperater accessOper = new SQLiteOperater();
-                    accessOper.ConnectString = connName;
+                    IDbOperater sqliteOper = new SQLiteOperater();
+                    sqliteOper.ConnectString = connName;
                     _logger.DebugFormat("准备连接数据库:{0}", "SQLite");
-                    return accessOper;
+                    return sqliteOper;
 
                 }
             }
             catch(Exception ex){
                 _logger.DebugFormat("准备连接数据库:{0}错误", ex.Message);
-                return null;
-            }
-            catch
-            {
                 return null;
             }
             return null;

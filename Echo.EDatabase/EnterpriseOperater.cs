@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
-using System.Threading;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 
 namespace Echo.EDatabase
@@ -62,7 +61,7 @@ namespace Echo.EDatabase
             }
         }
 
-        private static readonly object obj = new object();
+        private static readonly object _transactionLock = new object();
 
         private Database GetDatabase()
         {
@@ -317,14 +316,9 @@ namespace Echo.EDatabase
 
                         cmd1.CommandText = sql;
 
-                        Monitor.Enter(obj);
-                        try
+                        lock (_transactionLock)
                         {
-                            int i = cmd1.ExecuteNonQuery();
-                        }
-                        finally
-                        {
-                            Monitor.Exit(obj);
+                            cmd1.ExecuteNonQuery();
                         }
 
                         trans.Commit();
@@ -340,10 +334,6 @@ namespace Echo.EDatabase
             catch (Exception exOpen)
             {
                 _logger.Error("ExecuteNonQueryTransaction:" + exOpen.Message);
-            }
-            finally
-            {
-                
             }
         }
 
