@@ -970,7 +970,7 @@ namespace DataASPSytem
                 PatientInfoData patient = new PatientInfoData(frame[1], frame[2].ToString(), frame[3], acquisition);
                 foreach (KeyValuePair<string, PatientAcquisitionData> pair in patient.DicPatientAcqData)
                 {
-                    foreach (DataCell cell in pair.Value.DateCellList)
+                    foreach (DataCell cell in pair.Value.DataCellList)
                     {
                         App.DbOper.ExecuteNonQuery("insert into PATIENTDATA(ID,DATETIME,ETCO2,RR,SPO2,PR) values(@id,@time,@etco2,@rr,@spo2,@pr)", new[]
                         {

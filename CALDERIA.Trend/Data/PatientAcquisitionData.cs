@@ -32,10 +32,10 @@ namespace CALDERIA.Trend.Data
             : base()
         {
             this.ID = id;
-            this.DateCellList = data;
+            this.DataCellList = data;
         }
 
-        public int CellCout
+        public int CellCount
         {
             get
             {
@@ -60,7 +60,7 @@ namespace CALDERIA.Trend.Data
 
             // Bytes 4 to 9 of the header are year offset from 2000, month, day, hour, minute and
             // second; out-of-range values throw from the DateTime constructor.
-            DateTime dt = new DateTime(2000 + (int)unique[4], unique[5], unique[6], unique[7], unique[8], unique[9]);
+            DateTime dt = new DateTime(2000 + unique[4], unique[5], unique[6], unique[7], unique[8], unique[9]);
             // Pressure is big-endian across bytes 10 and 11, e.g. 0x01,0x90 gives 400; it may
             // arrive as 0.
             AtmosPress = unique[10] * 256 + unique[11];
@@ -83,7 +83,7 @@ namespace CALDERIA.Trend.Data
 
                 da[i] = dc;
             }
-            DateCellList = new DataCellCollection(da);
+            DataCellList = new DataCellCollection(da);
         }
 
         public override void InitializeUniqueEx(byte[] frame, int timeSlot)
@@ -95,7 +95,7 @@ namespace CALDERIA.Trend.Data
             byte[] patientData = new byte[frame.Length - 32];
             Array.Copy(frame, 32, patientData, 0, frame.Length - 32);
 
-            DateTime dt = new DateTime(2000 + (int)unique[4], unique[5], unique[6], unique[7], unique[8], unique[9]);
+            DateTime dt = new DateTime(2000 + unique[4], unique[5], unique[6], unique[7], unique[8], unique[9]);
             AtmosPress = unique[10] * 256 + unique[11];
             DataCell[] da = new DataCell[patientData.Length / 4];
             for (int i = 0; i < (patientData.Length / 4); i++)
@@ -111,7 +111,7 @@ namespace CALDERIA.Trend.Data
 
                 da[i] = dc;
             }
-            DateCellList = new DataCellCollection(da);
+            DataCellList = new DataCellCollection(da);
         }
     }
 }

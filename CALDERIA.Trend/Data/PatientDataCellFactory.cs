@@ -9,10 +9,10 @@ namespace CALDERIA.Trend.Data
         public static T CreatePatientDataCellAcq<T>(byte[] frame)
             where T : IDataCell, new()
         {
-            IDataCell pdc = new T();
+            T pdc = new T();
             pdc.Initialize(frame);
 
-            return (T)pdc;
+            return pdc;
         }
 
         /// <summary>
@@ -21,10 +21,10 @@ namespace CALDERIA.Trend.Data
         public static T CreatePatientDataCellAcqEX<T>(byte[] frame, int timeSlot)
             where T : IDataCell, new()
         {
-            IDataCell pdc = new T();
+            T pdc = new T();
             pdc.InitializeEx(frame, timeSlot);
 
-            return (T)pdc;
+            return pdc;
         }
     }
 }

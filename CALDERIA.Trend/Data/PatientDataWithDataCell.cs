@@ -9,15 +9,15 @@ namespace CALDERIA.Trend.Data
         public PatientDataWithDataCell()
             : base()
         { }
-        public PatientDataWithDataCell(DateTime acqTime, float ecCO2, float rr, float sPO2, float pr)
-            : base(acqTime, ecCO2, rr, sPO2, pr)
+        public PatientDataWithDataCell(DateTime acqTime, float etCO2, float rr, float sPO2, float pr)
+            : base(acqTime, etCO2, rr, sPO2, pr)
         { }
 
         /// <summary>
         /// Stored in the shared CellImpl as the interface type; the getter casts back, so a
         /// collection of another type put there by other code throws InvalidCastException.
         /// </summary>
-        public TData DateCellList
+        public TData DataCellList
         {
             get
             {

@@ -23,7 +23,7 @@ namespace CALDERIA.Trend.Data
             this.PatientType = type;
             // Only a collection holding at least one sample is stored; an empty one leaves the
             // dictionary empty.
-            if (patientAcqData.DateCellList.CellCount > 0)//实数据，可以创建
+            if (patientAcqData.DataCellList.CellCount > 0)//实数据，可以创建
             {
                 // The dictionary is new in every instance, so this is always true at construction
                 // and the merge branch below is never reached here.
@@ -34,9 +34,9 @@ namespace CALDERIA.Trend.Data
                 else
                 {
                     // Appends the new samples to the patient already stored under the same key.
-                    foreach (DataCell dc in patientAcqData.DateCellList)
+                    foreach (DataCell dc in patientAcqData.DataCellList)
                     {
-                        DicPatientAcqData[patientId].DateCellList.Add(dc);
+                        DicPatientAcqData[patientId].DataCellList.Add(dc);
                     }
                 }
             }

@@ -32,7 +32,7 @@ namespace DataASPSytem.Tests
 
             Assert.Equal(16 + 3 * 4 + 1, frame.Length);
             Assert.Equal(400, data.AtmosPress);
-            DataCell[] cells = data.DateCellList.DataCellWorks;
+            DataCell[] cells = data.DataCellList.DataCellWorks;
             Assert.Equal(new[] { Start, Start.AddSeconds(12), Start.AddSeconds(24) }, cells.Select(c => c.AcqTime));
             Assert.Equal(new float[] { 38, 12, 98, 326 }, new[] { cells[0].EtCO2, cells[0].RR, cells[0].SPO2, cells[0].PR });
             Assert.Equal(new float[] { 41, 15, 96, 75 }, new[] { cells[2].EtCO2, cells[2].RR, cells[2].SPO2, cells[2].PR });
@@ -48,7 +48,7 @@ namespace DataASPSytem.Tests
 
             PatientAcquisitionData data = PatientDataCellFactory.CreatePatientDataCellAcqEX<PatientAcquisitionData>(frame, 60);
 
-            DataCell[] cells = data.DateCellList.DataCellWorks;
+            DataCell[] cells = data.DataCellList.DataCellWorks;
             Assert.Equal(new[] { Start, Start.AddSeconds(60) }, cells.Select(c => c.AcqTime));
             Assert.Equal(new float[] { 31, 11, 97, 317 }, new[] { cells[1].EtCO2, cells[1].RR, cells[1].SPO2, cells[1].PR });
             Assert.Equal(400, data.AtmosPress);
