@@ -308,26 +308,26 @@ namespace DataASPSytem
                 etco2.Axes[0].Unit = 1;
                 etco2.Axes[1].AxisType = Infragistics.Windows.Chart.AxisType.DateTime;
                 etco2.Axes[1].AutoRange = false;
-                etco2.Axes[1].Maximum = 300;
+                etco2.Axes[1].Maximum = TrendPageSize;
                 etco2.Axes[1].Minimum = 0;
                 etco2.Axes[1].Unit = 10;
 
                 // All four charts get the same time window so their traces stay aligned.
                 rr.Axes[1].AxisType = Infragistics.Windows.Chart.AxisType.DateTime;
                 rr.Axes[1].AutoRange = false;
-                rr.Axes[1].Maximum = 300;
+                rr.Axes[1].Maximum = TrendPageSize;
                 rr.Axes[1].Minimum = 0;
                 rr.Axes[1].Unit = 10;
 
                 spo2.Axes[1].AxisType = Infragistics.Windows.Chart.AxisType.DateTime;
                 spo2.Axes[1].AutoRange = false;
-                spo2.Axes[1].Maximum = 300;
+                spo2.Axes[1].Maximum = TrendPageSize;
                 spo2.Axes[1].Minimum = 0;
                 spo2.Axes[1].Unit = 10;
 
                 pr.Axes[1].AxisType = Infragistics.Windows.Chart.AxisType.DateTime;
                 pr.Axes[1].AutoRange = false;
-                pr.Axes[1].Maximum = 300;
+                pr.Axes[1].Maximum = TrendPageSize;
                 pr.Axes[1].Minimum = 0;
                 pr.Axes[1].Unit = 10;
                 edw.Content = "%"; // 考虑到和临床上的交流方便，"%Vol"和"%"均可
@@ -465,7 +465,7 @@ namespace DataASPSytem
                 int nLoopBeginIndex = 0;
                 for (int i = 0; i < diff; i++)
                 {
-                    DateTime datetimeCur = datetimeBegin.AddSeconds((double)(i * ntimeslot));
+                    DateTime datetimeCur = datetimeBegin.AddSeconds(i * ntimeslot);
                     for (int j = nLoopBeginIndex; j < datatableOrg.Rows.Count; j++)
                     {
                         DateTime datetimeOrgCur = DateTime.Parse(datatableOrg.Rows[j]["DATETIME"].ToString());
@@ -958,7 +958,7 @@ namespace DataASPSytem
             try
             {
                 SerialPortInfo info = Common.serialInfo;
-                SerialPort port = new SerialPort(info.PortName, info.BaudRate, info.PortPrity, info.DataBits, info.StopBit);
+                SerialPort port = new SerialPort(info.PortName, info.BaudRate, info.PortParity, info.DataBits, info.StopBit);
                 port.ReadTimeout = 5000;
                 port.Open();
                 byte[] frame;

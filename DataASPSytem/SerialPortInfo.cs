@@ -13,7 +13,7 @@ namespace DataASPSytem
 
         /// <summary>
         /// Builds port settings from text. Baud rate and data bits that are not numbers stay 9600
-        /// and 8. Parity text that matches no case leaves PortPrity at Parity.None, and a null
+        /// and 8. Parity text that matches no case leaves PortParity at Parity.None, and a null
         /// parity string throws.
         /// </summary>
         public SerialPortInfo(string port, string baudrate, string databit, string stopbit, string paritybit)
@@ -60,19 +60,19 @@ namespace DataASPSytem
             switch (sbt)
             {
                 case "none":
-                    this.PortPrity = Parity.None;
+                    this.PortParity = Parity.None;
                     break;
                 case "odd":
-                    this.PortPrity = Parity.Odd;
+                    this.PortParity = Parity.Odd;
                     break;
                 case "even":
-                    this.PortPrity = Parity.Even;
+                    this.PortParity = Parity.Even;
                     break;
                 case "mark":
-                    this.PortPrity = Parity.Mark;
+                    this.PortParity = Parity.Mark;
                     break;
                 case "space":
-                    this.PortPrity = Parity.Space;
+                    this.PortParity = Parity.Space;
                     break;
                 default:
                     break;
@@ -83,7 +83,7 @@ namespace DataASPSytem
 
 
         public string PortName { get; set; }
-        public Parity PortPrity { get; set; }
+        public Parity PortParity { get; set; }
         public StopBits StopBit { get; set; }
         public int DataBits { get; set; }
         public int BaudRate { get; set; }

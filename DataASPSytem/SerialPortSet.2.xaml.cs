@@ -77,7 +77,7 @@ namespace DataASPSytem
             comboBoxPort.SelectedValue = Common.serialInfo.PortName.ToUpper();
             // Each SelectedValue is set after its ItemsSource, so the stored value can match an
             // item.
-            comboBoxParityBit.SelectedValue = Common.serialInfo.PortPrity;
+            comboBoxParityBit.SelectedValue = Common.serialInfo.PortParity;
             comboBoxDataBit.SelectedValue = Common.serialInfo.DataBits;
             comboBoxStopBit.SelectedValue = Common.serialInfo.StopBit;
             comboBoxBaudRate.SelectedValue = Common.serialInfo.BaudRate;
@@ -94,14 +94,13 @@ namespace DataASPSytem
 
             var serialportinfo = new SerialPortInfo(portName, baudrate, databit, stopbit, parity);
 
-            List<string> column =new List<string>();
+            List<string> keys =new List<string>();
             // All five settings, as the settings object reads them, are passed to SetConfig.
-            // Column names and key values are paired by position, so both lists must stay the
-            // same length.
-            column.AddRange(new[] { "PortName", "BaudRate", "DataBit", "StopBit", "ParityBit" });
-            List<string> keys = new List<string>() { portName, serialportinfo.BaudRate.ToString(), serialportinfo.DataBits.ToString(), serialportinfo.StopBit.ToString(), serialportinfo.PortPrity.ToString() };
+            // Keys and values are paired by position, so both lists must stay the same length.
+            keys.AddRange(new[] { "PortName", "BaudRate", "DataBit", "StopBit", "ParityBit" });
+            List<string> values = new List<string>() { portName, serialportinfo.BaudRate.ToString(), serialportinfo.DataBits.ToString(), serialportinfo.StopBit.ToString(), serialportinfo.PortParity.ToString() };
 
-            if (Common.SetConfig(column, keys))
+            if (Common.SetConfig(keys, values))
             {
                 MessageBox.Show("Serial Port Info setup succeed!");
                 Close();

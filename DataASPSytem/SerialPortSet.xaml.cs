@@ -52,25 +52,25 @@ namespace DataASPSytem
             switch(st)
             {
                 case "none":
-                    PortPrity = Parity.None;
+                    PortParity = Parity.None;
                     break;
                 case "odd":
-                    PortPrity = Parity.Odd;
+                    PortParity = Parity.Odd;
                     break;
                 case "even":
-                    PortPrity = Parity.Even;
+                    PortParity = Parity.Even;
                     break;
                 case "mark":
-                    PortPrity = Parity.Mark;
+                    PortParity = Parity.Mark;
                     break;
                 case "space":
-                    PortPrity = Parity.Space;
+                    PortParity = Parity.Space;
                     break;
             }
             
         }
         public string PortName { get; set; }
-        public Parity PortPrity { get; set; }
+        public Parity PortParity { get; set; }
         public StopBits StopBit { get; set; }
         public int DataBits { get; set; }//4,5,6,7,8
         public int BaudRate { get; set; }
@@ -146,7 +146,7 @@ namespace DataASPSytem
             comboBoxStopBit.ItemsSource = StopBitList;
             comboBoxBaudRate.ItemsSource = BaudRates;
             comboBoxPort.SelectedValue = Common.serialInfo.PortName.ToUpper();
-            comboBoxParityBit.SelectedValue =Common.serialInfo.PortPrity;
+            comboBoxParityBit.SelectedValue =Common.serialInfo.PortParity;
             comboBoxDataBit.SelectedValue = Common.serialInfo.DataBits;
             comboBoxStopBit.SelectedValue = Common.serialInfo.StopBit;
             comboBoxBaudRate.SelectedValue = Common.serialInfo.BaudRate;
@@ -164,7 +164,7 @@ namespace DataASPSytem
             List<string> contents = new List<string>();
             List<string> types = new List<string>();
             types.AddRange(new[] { "PortName", "BaudRate", "DataBit", "StopBit", "ParityBit" });
-            contents.AddRange(new[] { portName, port.BaudRate.ToString(), port.DataBits.ToString(), port.StopBit.ToString(), port.PortPrity.ToString() });
+            contents.AddRange(new[] { portName, port.BaudRate.ToString(), port.DataBits.ToString(), port.StopBit.ToString(), port.PortParity.ToString() });
             if(Common.SetConfig(types,contents))
             {
                 MessageBox.Show("Serial Port Info setup succeed!");

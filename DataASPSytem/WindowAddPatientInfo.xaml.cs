@@ -77,7 +77,6 @@ namespace DataASPSytem
         {
             try
             {
-                PatientInfo info = new PatientInfo();
                 string tmpid = "UNNAME";
                 int tmpage = 0;
                 float tmphight = 0, tmpweight = 0;
@@ -136,7 +135,6 @@ namespace DataASPSytem
         {
             try
             {
-                PatientInfo info = new PatientInfo();
                 int tmpid = 0;
                 int tmpage = 0;
                 float tmphight = 0, tmpweight = 0;
@@ -204,8 +202,8 @@ namespace DataASPSytem
         }
 
 
-        #region ontrols事件
-        //增加
+        #region Controls事件
+        //修改
         private void btnSet_Click(object sender, RoutedEventArgs e)
         {
             this.UpdatePatientInfoIntoTable();

@@ -74,7 +74,6 @@ namespace DataASPSytem
                    this.labelPtime.Content = "开始日期:";
                    this.labelPtime.Visibility = Visibility.Visible;
                    this.comboBoxStartTime.Visibility = Visibility.Visible;
-                   string dateTime = App.DbOper.GetTimeString(QueryDateTime);
                    string cmmd=string.Format("select BEGINDATE from  PATIENTINFO where NAME='{0}'  group by BEGINDATE",EscapeSql(PName));
                    DataTable tempTable = App.DbOper.LoadTable(cmmd);
                    if (tempTable != null && tempTable.Rows.Count > 0)
@@ -110,7 +109,6 @@ namespace DataASPSytem
            try
            {
                
-               PatientInfo pInfo2 = new PatientInfo();
             
                string tempID = string.Empty;
                int age = 0;
@@ -129,7 +127,7 @@ namespace DataASPSytem
                int.TryParse(textBoxAge.Text, out age);
                
                float.TryParse(textBoxHight.Text, out tempHight);
-               float.TryParse(textBoxWeight.Text,out (tempWeight));
+               float.TryParse(textBoxWeight.Text,out tempWeight);
                string str2 = string.Format("insert into PATIENTINFO(NAME,ID,TYPE,SEX,Age,HIGHT,WEIGHT,ROOMNUM,BEGINDATE,ENDDATE) Values('{0}','{1}','{2}','{3}',{4},{5},{6},'{7}',{8},{9})"
                    , EscapeSql(textBoxName.Text),  EscapeSql(tempID), EscapeSql(comBoxOldType.SelectedValue.ToString()), EscapeSql(comBoxSex.SelectedValue.ToString()),age,tempHight,tempWeight, EscapeSql(textBoxRoom.Text), tempStartTime, tempendTime);
                    App.DbOper.ExecuteNoQuery(str2);
@@ -150,18 +148,17 @@ namespace DataASPSytem
            try
            {
 
-               PatientInfo pInfo2 = new PatientInfo();
                string tempID = string.Empty;
                int age = 0;
                float tempHight = 0f, tempWeight = 0f;
-               // TrimEnd with an empty array trims trailing white space, so "12 " becomes "12"
-               // before it is used as the where key.
-               tempID = textBoxID.Text.TrimEnd(new char[]{});
+               // TrimEnd trims trailing white space, so "12 " becomes "12" before it is used as the
+               // where key.
+               tempID = textBoxID.Text.TrimEnd();
             
                int.TryParse(textBoxAge.Text, out age);
 
                float.TryParse(textBoxHight.Text, out tempHight);
-               float.TryParse(textBoxWeight.Text, out (tempWeight));
+               float.TryParse(textBoxWeight.Text, out tempWeight);
                    // Only the columns listed here change, and every PATIENTINFO row with the old
                    // ID is updated; the ID stays the one in the ID box, and BEGINDATE and ENDDATE
                    // keep their stored values.
@@ -234,7 +231,7 @@ namespace DataASPSytem
         /// Fills the form from the first PATIENTINFO row whose ID equals the argument and whose
         /// stay covers the date.
         /// </summary>
-        void ShowPatientInfo(string name, DateTime dt)
+        void ShowPatientInfo(string id, DateTime dt)
        {
            List<string> tempOType = new List<string>()
            {
@@ -251,7 +248,7 @@ namespace DataASPSytem
            this.comBoxSex.ItemsSource = tempSex;
            comBoxSex.SelectedIndex = 0;
            string selectTime = App.DbOper.GetTimeString(dt);
-           string str = string.Format("select * from  PATIENTINFO where ID='{0}' and BEGINDATE<={1} and  ENDDATE>={1}",EscapeSql(name), selectTime);
+           string str = string.Format("select * from  PATIENTINFO where ID='{0}' and BEGINDATE<={1} and  ENDDATE>={1}",EscapeSql(id), selectTime);
            DataTable tempTable = App.DbOper.LoadTable(str);
            if (tempTable != null && tempTable.Rows.Count > 0)
            {

@@ -107,7 +107,6 @@ namespace DataASPSytem
         {
             try
             {
-                PatientInfo info = new PatientInfo();
                 string tmpid = string.Empty;
                 int tmpage = 0;
                 float tmphight = 0, tmpweight = 0;
@@ -141,7 +140,6 @@ namespace DataASPSytem
         {
             try
             {
-                PatientInfo info = new PatientInfo();
                 string tmpid =string.Empty;
                 int tmpage = 0; 
                 float tmphight = 0, tmpweight = 0;
@@ -208,10 +206,10 @@ namespace DataASPSytem
         }
 
         /// <summary>
-        /// Despite the parameter name, the value is matched against the ID column. When SEX or TYPE
-        /// is empty, the default first item stays selected.
+        /// The value is matched against the ID column. When SEX or TYPE is empty, the default first
+        /// item stays selected.
         /// </summary>
-        private void ShowPatientInfo(string name, DateTime dt)
+        private void ShowPatientInfo(string id, DateTime dt)
         {
             List<string> mListType = new List<string>(){ "adult","child"};
             this.comBoxOldType.ItemsSource = mListType;
@@ -220,7 +218,7 @@ namespace DataASPSytem
             this.comBoxSex.ItemsSource = mListSex;
             this.comBoxSex.SelectedIndex = 0;
             string tmpStr = App.DbOper.GetTimeString(dt);
-            string sql = string.Format("select * from  PATIENTINFO where ID='{0}' and BEGINDATE<={1} and  ENDDATE>={1}", EscapeSql(name), tmpStr);
+            string sql = string.Format("select * from  PATIENTINFO where ID='{0}' and BEGINDATE<={1} and  ENDDATE>={1}", EscapeSql(id), tmpStr);
             DataTable table = App.DbOper.LoadTable(sql);
             if (table != null)
             {

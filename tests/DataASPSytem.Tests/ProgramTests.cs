@@ -18,7 +18,7 @@ namespace DataASPSytem.Tests
             SerialPortInfo info = new SerialPortInfo("COM3", "19200", "7", stopBit, parity);
 
             Assert.Equal(stopBits, info.StopBit);
-            Assert.Equal(expected, info.PortPrity);
+            Assert.Equal(expected, info.PortParity);
             Assert.Equal(19200, info.BaudRate);
             Assert.Equal(7, info.DataBits);
         }
@@ -28,7 +28,7 @@ namespace DataASPSytem.Tests
         {
             SerialPortInfo info = new SerialPortInfo("COM3", "", "", "", "odd-ish");
 
-            Assert.Equal(Parity.None, info.PortPrity);
+            Assert.Equal(Parity.None, info.PortParity);
             Assert.Equal(StopBits.One, info.StopBit);
             Assert.Equal(9600, info.BaudRate);
             Assert.Equal(8, info.DataBits);
@@ -45,7 +45,7 @@ namespace DataASPSytem.Tests
 
                 SerialPortInfo info = Common.serialInfo;
                 Assert.Equal("General Hospital", Common.HospitalName);
-                Assert.Equal(new object[] { "COM4", 19200, StopBits.Two, Parity.Even }, new object[] { info.PortName, info.BaudRate, info.StopBit, info.PortPrity });
+                Assert.Equal(new object[] { "COM4", 19200, StopBits.Two, Parity.Even }, new object[] { info.PortName, info.BaudRate, info.StopBit, info.PortParity });
                 Assert.False(Common.SetConfig(new List<string> { "PortName", "BaudRate" }, new List<string> { "COM9" }));
                 Assert.Equal("COM4", Common.serialInfo.PortName);
             }
