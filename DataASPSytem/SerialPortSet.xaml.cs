@@ -1,108 +1,52 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO.Ports;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using System.ComponentModel;
-using System.IO.Ports;
 
 namespace DataASPSytem
 {
-    public class SerialPortInfo
-    {
-        public SerialPortInfo()
-        {
-
-        }
-        public SerialPortInfo(string port,string baudrate,string databit,string stopbit, string paritybit)
-        {
-            PortName = port;
-            int dBit;
-            if (!int.TryParse(databit, out dBit)) dBit = 8;
-            float sBit = 1;
-            bool sBitNumber = float.TryParse(stopbit,out sBit);
-            int bRate;
-            if (!int.TryParse(baudrate, out bRate)) bRate = 9600;
-            BaudRate = bRate;
-            StopBit = (StopBits)sBit;
-            // The stop-bit list gives names such as "OnePointFive"; empty text keeps One.
-            string st = sBitNumber ? sBit.ToString("f1") : (stopbit ?? string.Empty).ToLower();
-            switch(st)
-            {
-                case "1.0":
-                case "one":
-                case "":
-                    StopBit = StopBits.One;
-                    break;
-                case "1.5":
-                case "onepointfive":
-                    StopBit = StopBits.OnePointFive;
-                    break;
-                case "2.0":
-                case "two":
-                    StopBit = StopBits.Two;
-                    break;
-                default:
-                    StopBit = StopBits.None;
-                    break;
-                     
-            }
-            DataBits = dBit;
-            st = paritybit.ToLower();
-            switch(st)
-            {
-                case "none":
-                    PortParity = Parity.None;
-                    break;
-                case "odd":
-                    PortParity = Parity.Odd;
-                    break;
-                case "even":
-                    PortParity = Parity.Even;
-                    break;
-                case "mark":
-                    PortParity = Parity.Mark;
-                    break;
-                case "space":
-                    PortParity = Parity.Space;
-                    break;
-            }
-            
-        }
-        public string PortName { get; set; }
-        public Parity PortParity { get; set; }
-        public StopBits StopBit { get; set; }
-        public int DataBits { get; set; }//4,5,6,7,8
-        public int BaudRate { get; set; }
-    }
     /// <summary>
     /// SerialPortSet.xaml 的交互逻辑
     /// </summary>
     public partial class SerialPortSet : Window
     {
         public BindingList<Parity> paritys = new BindingList<Parity>();
+        public BindingList<Parity> Paritys { get { return paritys; } }
+
         public BindingList<StopBits> stopBits = new BindingList<StopBits>();
+        public BindingList<StopBits> StopBitList { get { return stopBits; } }
+
         public BindingList<int> dataBits = new BindingList<int>();
+        public BindingList<int> DataBits { get { return dataBits; } }
+
         public BindingList<int> baudRates = new BindingList<int>();
+        public BindingList<int> BaudRates { get { return baudRates; } }
+
         public SerialPortSet()
         {
             InitializeComponent();
-            Paritys.Add(Parity.Even);
-            Paritys.Add(Parity.Mark);
-            Paritys.Add(Parity.None);
-            Paritys.Add(Parity.Odd);
-            Paritys.Add(Parity.Space);
+           
 
-            StopBitList.Add(StopBits.None);
-            StopBitList.Add(StopBits.One);
-            StopBitList.Add(StopBits.OnePointFive);
-            StopBitList.Add(StopBits.Two);
-
+            //Parity
+            Paritys.Add(System.IO.Ports.Parity.Even);
+            Paritys.Add(System.IO.Ports.Parity.Mark);
+            Paritys.Add(System.IO.Ports.Parity.None);
+            Paritys.Add(System.IO.Ports.Parity.Odd);
+            Paritys.Add(System.IO.Ports.Parity.Space);
+            //StopBits
+            StopBitList.Add(System.IO.Ports.StopBits.None);
+            StopBitList.Add(System.IO.Ports.StopBits.One);
+            StopBitList.Add(System.IO.Ports.StopBits.OnePointFive);
+            StopBitList.Add(System.IO.Ports.StopBits.Two);
+            //DataBits
             DataBits.Add(5);
             DataBits.Add(6);
             DataBits.Add(7);
             DataBits.Add(8);
-
+            //BaudRates
             BaudRates.Add(9600);
             BaudRates.Add(14400);
             BaudRates.Add(19200);
@@ -111,73 +55,63 @@ namespace DataASPSytem
             BaudRates.Add(76800);
             BaudRates.Add(115200);
         }
-        public BindingList<Parity> Paritys
-        {
-            get { return paritys; }
-           
-        }
-        public BindingList<StopBits> StopBitList
-        {
-            get { return stopBits; }
 
-        }
-        public BindingList<int> DataBits
-        {
-            get { return dataBits; }
-
-        }
-        public BindingList<int> BaudRates
-        {
-            get { return baudRates; }
-
-        }
-        private void btnCannel_Click(object sender, RoutedEventArgs e)
-        {
-            this.Close();
-        }
+        private void btnCannel_Click(object sender, RoutedEventArgs e) => Close();
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            List<string> portList = new List<string>();
-            portList.AddRange(System.IO.Ports.SerialPort.GetPortNames());
-            comboBoxPort.ItemsSource = portList;
+
+            
+            List<string> strport = new List<string>();
+            // With no serial ports present, the port list stays empty.
+            strport.AddRange(System.IO.Ports.SerialPort.GetPortNames());
+            comboBoxPort.ItemsSource = strport;
+
             comboBoxParityBit.ItemsSource = Paritys;
             comboBoxDataBit.ItemsSource = DataBits;
             comboBoxStopBit.ItemsSource = StopBitList;
-            comboBoxBaudRate.ItemsSource = BaudRates;
+            comboBoxBaudRate.ItemsSource=BaudRates;
+
+            // The stored port name is uppercased so it can match the names from GetPortNames. If
+            // that port isn't present now, the port box is left with no selection.
             comboBoxPort.SelectedValue = Common.serialInfo.PortName.ToUpper();
-            comboBoxParityBit.SelectedValue =Common.serialInfo.PortParity;
+            // Each SelectedValue is set after its ItemsSource, so the stored value can match an
+            // item.
+            comboBoxParityBit.SelectedValue = Common.serialInfo.PortParity;
             comboBoxDataBit.SelectedValue = Common.serialInfo.DataBits;
             comboBoxStopBit.SelectedValue = Common.serialInfo.StopBit;
             comboBoxBaudRate.SelectedValue = Common.serialInfo.BaudRate;
-            
         }
-
         private void btnSetOk_Click(object sender, RoutedEventArgs e)
         {
-            string baudRate = comboBoxBaudRate.Text;
-            string parityBit = comboBoxParityBit.Text;
-            string stopBit = comboBoxStopBit.Text;
+            // Text is the displayed form of the selected item, such as "9600" or "OnePointFive"
+            // for an enum value, and these strings are what SerialPortInfo receives.
+            string baudrate = comboBoxBaudRate.Text;
+            string parity = comboBoxParityBit.Text;
+            string stopbit = comboBoxStopBit.Text;
             string portName = comboBoxPort.Text;
-            string dataBit = comboBoxDataBit.Text;
-            SerialPortInfo port = new SerialPortInfo(portName, baudRate, dataBit, stopBit, parityBit);          
-            List<string> contents = new List<string>();
-            List<string> types = new List<string>();
-            types.AddRange(new[] { "PortName", "BaudRate", "DataBit", "StopBit", "ParityBit" });
-            contents.AddRange(new[] { portName, port.BaudRate.ToString(), port.DataBits.ToString(), port.StopBit.ToString(), port.PortParity.ToString() });
-            if(Common.SetConfig(types,contents))
+            string databit = comboBoxDataBit.Text;
+
+            var serialportinfo = new SerialPortInfo(portName, baudrate, databit, stopbit, parity);
+
+            List<string> keys =new List<string>();
+            // All five settings, as the settings object reads them, are passed to SetConfig.
+            // Keys and values are paired by position, so both lists must stay the same length.
+            keys.AddRange(new[] { "PortName", "BaudRate", "DataBit", "StopBit", "ParityBit" });
+            List<string> values = new List<string>() { portName, serialportinfo.BaudRate.ToString(), serialportinfo.DataBits.ToString(), serialportinfo.StopBit.ToString(), serialportinfo.PortParity.ToString() };
+
+            if (Common.SetConfig(keys, values))
             {
                 MessageBox.Show("Serial Port Info setup succeed!");
-                this.Close();
+                Close();
+                // The owner, when set, must be a Main window for this cast to succeed.
                 if (this.Owner != null)
                 {
                     ((Main)this.Owner).Refresh();
                 }
             }
             else
-            {
                 MessageBox.Show("Serial Port Info setup failed!");
-            }
         }
     }
 }
